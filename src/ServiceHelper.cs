@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Runtime.Remoting;
 using System.Windows.Forms;
@@ -64,7 +65,15 @@ namespace ServiceManager
 
         public ServiceHelper()
         {
-            ;
+            // The service chosen last in the Option menu, if any
+            if (File.Exists(CONFIG))
+            {
+                using (XMLHelper xml = new XMLHelper())
+                {
+                    xml.Load(CONFIG);
+                    _scMain = new ServiceControllerMng(xml.DocumentElement["service"].InnerText, xml.DocumentElement["machine"].InnerText);
+                }
+            }
         }
 
 

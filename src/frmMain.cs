@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
@@ -6,6 +7,7 @@ using System.Net;
 using System.Security;
 using System.Security.Permissions;
 using System.ServiceProcess;
+using System.Threading;
 using System.Windows.Forms;
 using System.Reflection;
 
@@ -25,21 +27,54 @@ namespace ServiceManager
         private static bool bExit = true;
         private ServiceHelper _shlp;
         private static Assembly _assembly = Assembly.GetEntryAssembly();
+        private Hashtable _icons = new Hashtable();
+        private Hashtable _images = new Hashtable();
+
+        /// <summary>
+        /// args: the service to watch and its machine ('.' or none for the local machine); with no
+        /// service, the one chosen last in the Option menu.
+        /// </summary>
+        public frmMain(string[] args)
+        {
+            InitializeComponent();
+            if (args.Length > 0)
+                _shlp = new ServiceHelper(args[0], args.Length > 1 ? args[1] : ".");
+            else
+                _shlp = new ServiceHelper();
+            _shlp.EvErrorMsg += new DeleErrorThread(writeErrorThread);
+            _shlp.EvSetIcon += new DeleSetIconThread(setIconThread);
+            _shlp._menuOpt = optionToolStripMenuItem.DropDownItems;
+            string strMachine = _shlp._scMain != null ? _shlp._scMain.Machine : ".";
+            serverToolStripMenuItem.Text = "Server: " + (strMachine == "." ? getIPAddress() : strMachine);
+            _shlp.fillMenuOpt(strMachine);
+            getConnectedScreens();
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            // The poll starts once the window exists, so that it reaches the controls through Invoke.
+            Thread thread = new Thread(new ThreadStart(_shlp.DoWork));
+            thread.IsBackground = true;
+            thread.Start();
+        }
 
         private void KillMe()
         {
             this.ShowIcon = false;
-            System.Diagnostics.EventLog eventLog = this.eventLogServer;
+            System.Diagnostics.EventLog eventLog = this.eventLogApplication;
                 if (eventLog != null)
                 {
                     // Initialisation of the event log is ended before it is disposed.
                     eventLog.EndInit();
-                    IDisposable disposable = this.eventLogServer;
+                    IDisposable disposable = this.eventLogApplication;
                     if (disposable != null)
                     {
                         disposable.Dispose();
                     }
                 }
+                // Mono's NotifyIcon does not join the container it is given
+                this.TrayIcon.Dispose();
                 IContainer icontainer = this.components;
                 if (icontainer != null)
                 {
@@ -68,6 +103,44 @@ namespace ServiceManager
                 this.lstBoxMsg.Items.Add((dt.ToString())+":"+strErr);
                 // Selecting the newest line scrolls it into view.
                 this.lstBoxMsg.SetSelected(this.lstBoxMsg.Items.Count - 1, true);
+            }
+        }
+
+        /// <summary>
+        /// obj holds the Option entry (null for the watched service, shown in the tray) and its status name.
+        /// </summary>
+        private void setIconThread(object obj)
+        {
+            if (lstBoxMsg.InvokeRequired)
+            {
+                lstBoxMsg.Invoke((Delegate)new DeleThreadIco(setIconThread), new object[1] { obj });
+                return;
+            }
+            object[] objArray = (object[])obj;
+            ToolStripMenuItem item = (ToolStripMenuItem)objArray[0];
+            string strIco = (string)objArray[1];
+            if (!_icons.ContainsKey(strIco))
+            {
+                Icon ico = new Icon(_assembly.GetManifestResourceStream("ServiceManager.Resources." + strIco + ".ico"));
+                _icons[strIco] = ico;
+                _images[strIco] = ico.ToBitmap();
+            }
+            if (item != null)
+            {
+                item.Image = (Image)_images[strIco];
+                item.Checked = ((ServiceControllerMng)item.Tag).Service == _shlp._scMain?.Service;
+                return;
+            }
+            this.TrayIcon.Icon = (Icon)_icons[strIco];
+            this.TrayIcon.Text = _shlp._scMain.Service + ": " + strIco;
+            this.Text = "Serverstatus: " + strIco;
+            this.startToolStripMenuItem.Enabled = strIco == ServiceControllerStatus.Stopped.ToString();
+            this.stopToolStripMenuItem.Enabled = strIco == ServiceControllerStatus.Running.ToString();
+            this.restartToolStripMenuItem.Enabled = this.stopToolStripMenuItem.Enabled;
+            if (strIco != m_szStatus)
+            {
+                m_szStatus = strIco;
+                writeErrorThread(_shlp._scMain.Service + ": " + strIco);
             }
         }
 
@@ -109,6 +182,38 @@ namespace ServiceManager
             public string pwd;
         }
         private readonly MYSTRUCT myStruct;
+
+        private void startToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            _shlp.controlService(false, true, DEF_TIME);
+        }
+
+        private void stopToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            _shlp.controlService(true, false, DEF_TIME);
+        }
+
+        private void restartToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            _shlp.controlService(true, true, DEF_TIME);
+        }
+
+        private void optionToolStripMenuItem_DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e)
+        {
+            ServiceControllerMng sc = (ServiceControllerMng)e.ClickedItem.Tag;
+            _shlp.setService(sc.Service, sc.Machine);
+        }
+
+        private void TrayIcon_MouseDoubleClick(object sender, MouseEventArgs e)
+        {
+            this.Visible = true;
+            this.WindowState = FormWindowState.Normal;
+        }
+
+        private void eventLogServer_EntryWritten(object sender, EntryWrittenEventArgs e)
+        {
+            writeErrorThread(e.Entry.Source + ": " + e.Entry.Message);
+        }
 
         private void exitToolStripMenuItem_Click(object sender, EventArgs e)
         {
