@@ -253,8 +253,8 @@ namespace ServiceManager
 
         private void lstBoxMsg_Click(object sender, EventArgs e)
         {
-            Point point = Control.MousePosition;
-            Point location = Control.MousePosition;
+            Point point = this.lstBoxMsg.PointToClient(Control.MousePosition);
+            Point location = this.lstBoxMsg.PointToClient(Control.MousePosition);
             // Rebuilds a mouse event from the cursor and the buttons currently held, so the
             // context menu opens only if the right button is still down.
             this.lstBoxMsg_MouseClick(sender, new MouseEventArgs(Control.MouseButtons, 1, location.X, point.Y, 0));
