@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Runtime.Remoting;
 using System.Windows.Forms;
 using System.ServiceProcess;
@@ -119,7 +118,7 @@ namespace ServiceManager
             setIconHandler?.Invoke(objArray);
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
+        protected virtual void Dispose(bool bDisposing)
         {
             if (bDisposing)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Xml;
 
 namespace ServiceManager
@@ -97,7 +96,7 @@ namespace ServiceManager
             return false;
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
+        protected virtual void Dispose(bool bDisposing)
         {
         }
 
