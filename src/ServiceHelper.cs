@@ -78,12 +78,11 @@ namespace ServiceManager
 
         private void KillMe()
         {
-            ToolStripItemCollection obj = _menuOpt;
-            if (obj != null)
+            if (_menuOpt != null)
             {
                 // Every item's Tag must be a ServiceControllerMng or null; any other type throws
                 // InvalidCastException here.
-                foreach (ToolStripItem t in obj)
+                foreach (ToolStripItem t in _menuOpt)
                 {
                     ServiceControllerMng ob = (ServiceControllerMng)t.Tag;
                     if (ob != null)
@@ -91,8 +90,7 @@ namespace ServiceManager
                     ob?.Dispose();
                 }
             }
-            ServiceControllerMng obj1 = _scMain;
-            obj1?.Dispose();
+            _scMain?.Dispose();
         }
 
         public void DoWork()
@@ -114,8 +112,7 @@ namespace ServiceManager
         {
             // Handlers receive one object array holding the item first and the icon name second,
             // and must unpack it in that order.
-            object[] objArray = new object[] { item, strIco };
-            setIconHandler?.Invoke(objArray);
+            setIconHandler?.Invoke(new object[] { item, strIco });
         }
 
         protected virtual void Dispose(bool bDisposing)

@@ -74,8 +74,7 @@ namespace ServiceManager
             this.TrayIcon.Text = "TrayIconText";
             this.TrayIcon.Visible = true;
             this.TrayIcon.MouseDoubleClick += new MouseEventHandler(this.TrayIcon_MouseDoubleClick);
-            ToolStripItem[] value0 = new ToolStripItem[] { this.serverToolStripMenuItem, this.toolStripSeparator2, this.startToolStripMenuItem, this.restartToolStripMenuItem, this.stopToolStripMenuItem, this.toolStripSeparator3, this.optionToolStripMenuItem, this.exitToolStripMenuItem };
-            this.contextTrayMenu.Items.AddRange(value0);
+            this.contextTrayMenu.Items.AddRange(new ToolStripItem[] { this.serverToolStripMenuItem, this.toolStripSeparator2, this.startToolStripMenuItem, this.restartToolStripMenuItem, this.stopToolStripMenuItem, this.toolStripSeparator3, this.optionToolStripMenuItem, this.exitToolStripMenuItem });
             this.contextTrayMenu.Name = "contextTrayIcon";
             this.contextTrayMenu.Size = new Size(153, 170);
             this.serverToolStripMenuItem.Enabled = false;
@@ -121,8 +120,7 @@ namespace ServiceManager
             this.lstBoxMsg.TabIndex = 1;
             this.lstBoxMsg.MouseClick += new MouseEventHandler(this.lstBoxMsg_MouseClick);
             this.lstBoxMsg.Click += new EventHandler(lstBoxMsg_Click);
-            ToolStripItem[] value1 = new ToolStripItem[] { this.clearToolStripMenuItem, this.copyToolStripMenuItem };
-            this.contextListBox.Items.AddRange(value1);
+            this.contextListBox.Items.AddRange(new ToolStripItem[] { this.clearToolStripMenuItem, this.copyToolStripMenuItem });
             this.contextListBox.Name = "contextListBox";
             this.contextListBox.Size = new Size(111, 48);
             this.clearToolStripMenuItem.DisplayStyle = ToolStripItemDisplayStyle.Text;
@@ -139,8 +137,7 @@ namespace ServiceManager
             this.eventLogApplication.Log = "Application";
             this.eventLogApplication.SynchronizingObject = this;
             this.eventLogApplication.EntryWritten += new EntryWrittenEventHandler(this.eventLogServer_EntryWritten);
-            SizeF sizeF = new SizeF(6f, 13f);
-            base.AutoScaleDimensions = sizeF;
+            base.AutoScaleDimensions = new SizeF(6f, 13f);
             base.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             base.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             base.ClientSize = new Size(292, 273);

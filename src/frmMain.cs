@@ -62,29 +62,22 @@ namespace ServiceManager
         private void KillMe()
         {
             this.ShowIcon = false;
-            System.Diagnostics.EventLog eventLog = this.eventLogApplication;
-                if (eventLog != null)
-                {
-                    // Initialisation of the event log is ended before it is disposed.
-                    eventLog.EndInit();
-                    IDisposable disposable = this.eventLogApplication;
-                    if (disposable != null)
-                    {
-                        disposable.Dispose();
-                    }
-                }
-                // Mono's NotifyIcon does not join the container it is given
-                this.TrayIcon.Dispose();
-                IContainer icontainer = this.components;
-                if (icontainer != null)
-                {
-                    ((IContainer)icontainer).Dispose();
-                }
-                object obj = this._shlp;
-                if (obj != null)
-                {
-                    ((IDisposable)obj).Dispose();
-                }
+            if (this.eventLogApplication != null)
+            {
+                // Initialisation of the event log is ended before it is disposed.
+                this.eventLogApplication.EndInit();
+                this.eventLogApplication.Dispose();
+            }
+            // Mono's NotifyIcon does not join the container it is given
+            this.TrayIcon.Dispose();
+            if (this.components != null)
+            {
+                this.components.Dispose();
+            }
+            if (this._shlp != null)
+            {
+                this._shlp.Dispose();
+            }
         }
 
         private void writeErrorThread(string strErr)
@@ -92,15 +85,13 @@ namespace ServiceManager
             if (lstBoxMsg.InvokeRequired)
             {
                 // Using Delegate to update Listbox
-                object[] objArray = new object[1] { strErr};
                 // Calls from the polling thread are forwarded to the UI thread. Invoke waits until
                 // the line has been added.
-                lstBoxMsg.Invoke((Delegate)new DeleThreadErr(writeErrorThread), objArray);
+                lstBoxMsg.Invoke(new DeleThreadErr(writeErrorThread), new object[1] { strErr });
             }
             else
             {
-                DateTime dt = DateTime.Now;
-                this.lstBoxMsg.Items.Add((dt.ToString())+":"+strErr);
+                this.lstBoxMsg.Items.Add(DateTime.Now.ToString() + ":" + strErr);
                 // Selecting the newest line scrolls it into view.
                 this.lstBoxMsg.SetSelected(this.lstBoxMsg.Items.Count - 1, true);
             }
@@ -113,7 +104,7 @@ namespace ServiceManager
         {
             if (lstBoxMsg.InvokeRequired)
             {
-                lstBoxMsg.Invoke((Delegate)new DeleThreadIco(setIconThread), new object[1] { obj });
+                lstBoxMsg.Invoke(new DeleThreadIco(setIconThread), new object[1] { obj });
                 return;
             }
             object[] objArray = (object[])obj;
@@ -217,11 +208,10 @@ namespace ServiceManager
 
         private void exitToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ServiceHelper obj = _shlp;
-            if (obj != null)
+            if (_shlp != null)
             {
                 // The stop flag is set before closing so the polling loop ends at its next check.
-                obj._bStopWork = true;
+                _shlp._bStopWork = true;
             }
             // With the flag cleared, frmMain_FormClosing no longer cancels the close.
             bExit = false;
@@ -245,19 +235,16 @@ namespace ServiceManager
         {
             if (e.Button == MouseButtons.Right)
             {
-                bool visible = this.contextListBox.Visible;
-                Point point = new Point(e.X, e.Y);
-                this.contextListBox.Show(sender as Control, point);
+                this.contextListBox.Show(sender as Control, e.Location);
             }
         }
 
         private void lstBoxMsg_Click(object sender, EventArgs e)
         {
-            Point point = this.lstBoxMsg.PointToClient(Control.MousePosition);
             Point location = this.lstBoxMsg.PointToClient(Control.MousePosition);
             // Rebuilds a mouse event from the cursor and the buttons currently held, so the
             // context menu opens only if the right button is still down.
-            this.lstBoxMsg_MouseClick(sender, new MouseEventArgs(Control.MouseButtons, 1, location.X, point.Y, 0));
+            this.lstBoxMsg_MouseClick(sender, new MouseEventArgs(Control.MouseButtons, 1, location.X, location.Y, 0));
         }
 
         private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
