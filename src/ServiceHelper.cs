@@ -84,10 +84,10 @@ namespace ServiceManager
                 // InvalidCastException here.
                 foreach (ToolStripItem t in _menuOpt)
                 {
-                    ServiceControllerMng ob = (ServiceControllerMng)t.Tag;
-                    if (ob != null)
-                        ob.Close();
-                    ob?.Dispose();
+                    ServiceControllerMng sc = (ServiceControllerMng)t.Tag;
+                    if (sc != null)
+                        sc.Close();
+                    sc?.Dispose();
                 }
             }
             _scMain?.Dispose();

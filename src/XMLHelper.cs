@@ -63,10 +63,10 @@ namespace ServiceManager
             {
                 if (node != null)
                 {
-                    IDisposable serialMngr = node as IDisposable;
-                    if (serialMngr != null)
+                    IDisposable disposable = node as IDisposable;
+                    if (disposable != null)
                     {
-                        serialMngr.Dispose();
+                        disposable.Dispose();
                     }
                 }
             }

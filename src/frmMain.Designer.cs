@@ -136,7 +136,7 @@ namespace ServiceManager
             this.eventLogApplication.EnableRaisingEvents = true;
             this.eventLogApplication.Log = "Application";
             this.eventLogApplication.SynchronizingObject = this;
-            this.eventLogApplication.EntryWritten += new EntryWrittenEventHandler(this.eventLogServer_EntryWritten);
+            this.eventLogApplication.EntryWritten += new EntryWrittenEventHandler(this.eventLogApplication_EntryWritten);
             base.AutoScaleDimensions = new SizeF(6f, 13f);
             base.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             base.AutoSizeMode = AutoSizeMode.GrowAndShrink;

@@ -201,7 +201,7 @@ namespace ServiceManager
             this.WindowState = FormWindowState.Normal;
         }
 
-        private void eventLogServer_EntryWritten(object sender, EntryWrittenEventArgs e)
+        private void eventLogApplication_EntryWritten(object sender, EntryWrittenEventArgs e)
         {
             writeErrorThread(e.Entry.Source + ": " + e.Entry.Message);
         }
